@@ -1,0 +1,14 @@
+#region
+
+
+#endregion
+
+namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
+{
+    public enum WeightCalStep
+    {
+        Empty,
+        Lower,
+        Upper
+    }
+}
