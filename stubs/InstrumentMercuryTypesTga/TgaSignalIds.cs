@@ -1,0 +1,48 @@
+// Stand-in for the host framework (CalroVex.InstrumentMercuryTypesTga): the TGA signal ids the driver and its procedures name.
+namespace CalroVex.InstrumentMercuryTypesTga
+{
+    public enum TgaSignalIds
+    {
+        None = 0,
+        SegmentNumber = 1,
+        Signal2 = 2,
+        Signal3 = 3,
+        Signal4 = 4,
+        WeightChange = 5,
+        CurrentIsoDuration = 6,
+        AutoZeroPass = 7,
+        CurrentIsoState = 8,
+        TargetTemperature = 9,
+        CountAlarmStatus = 10,
+        CurieState = 11,
+        EffectivePower = 12,
+        EffectivePowerReference = 13,
+        Signal14 = 14,
+        Signal35 = 35,
+        Signal36 = 36,
+        SampleTemperature = 37,
+        Signal54 = 54,
+        Signal55 = 55,
+        RateOfMassChange = 56,
+        Signal59 = 59,
+        Signal60 = 60,
+        ControlTemperature = 90,
+        Signal91 = 91,
+        Signal102 = 102,
+        Weight = 104,
+        Signal105 = 105,
+        Signal115 = 115,
+        Signal116 = 116,
+        Signal119 = 119,
+        Signal120 = 120,
+        Signal123 = 123,
+        Signal124 = 124,
+        Signal125 = 125,
+        Signal135 = 135,
+        BlendingGdmSignal139 = 139,
+        BlendingGdmChannelAPercent = 140,
+        BlendingGdmChannelBPercent = 141,
+        BlendingGdmSignal142 = 142,
+        Signal145 = 145
+    }
+}
