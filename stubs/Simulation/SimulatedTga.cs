@@ -32,8 +32,6 @@ namespace CalroVex.Simulation
         private List<int> _preWeighSelection = new List<int>();
         private BalanceStates _balanceState = BalanceStates.Closed;
         private MercuryProgressMode _progressMode;
-        private PanMoveStatuses _panMove;
-        private int _movingPan;
         private int _loadedPan;
         private TareSequenceStates _tareState;
         private uint _tareCycles;
@@ -67,6 +65,8 @@ namespace CalroVex.Simulation
         public TgaFurnaceTypes FurnaceType { get; set; } = TgaFurnaceTypes.TgaCurieMagnetFurnace;
         public float IdleTemperature { get; set; } = 35f;
         public bool FurnaceOpen { get; private set; }
+        public PanMoveStatuses PanMoveStatus { get; set; }
+        public int MovingPan { get; set; }
         public float PunchSensorForce { get; set; }
         public float PunchSensorVoltage { get; set; }
         public MercuryPanTypesEnum[] PanTypes { get; } = Enumerable.Repeat(MercuryPanTypesEnum.Platinum, Pans).ToArray();
@@ -256,8 +256,8 @@ namespace CalroVex.Simulation
                     statuses.Add(new MercuryPCUAutoMotionStatus { MotionStatus = MercuryMotionStatuses.Passive });
                     return true;
                 case TGAPCUStopMotionCommand _:
-                    _panMove = PanMoveStatuses.PAN_MOVE_STOPPED;
-                    statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = _panMove, PanNumber = _movingPan });
+                    PanMoveStatus = PanMoveStatuses.PAN_MOVE_STOPPED;
+                    statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = MovingPan });
                     statuses.Add(new MercuryPCUAutoMotionStatus { MotionStatus = MercuryMotionStatuses.Passive });
                     return true;
                 case TGATransducerSetPanListForTareCommand tare:
@@ -298,7 +298,7 @@ namespace CalroVex.Simulation
                 case 0x02000002:
                     return ModifiedProcedure != null && CopyProcedure(ModifiedProcedure, (TGACmdSetProcedureAction)response) != null;
                 case 0x0300300C:
-                    ((TGAPCUPanMoveStatusResponse)response).MovePanStatus = new TGAPCUPanMoveStatus { PanMoveStatus = _panMove, PanNumber = _movingPan };
+                    ((TGAPCUPanMoveStatusResponse)response).MovePanStatus = new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = MovingPan };
                     return true;
                 case 0x03013019:
                     MovePan(0, statuses);
@@ -374,10 +374,10 @@ namespace CalroVex.Simulation
 
         private void MovePan(int pan, List<IMercuryStatus> statuses)
         {
-            _movingPan = pan;
+            MovingPan = pan;
             statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatuses.PAN_MOVE_MOYING, PanNumber = pan });
-            _panMove = PanMoveStatuses.PAN_MOVE_STOPPED;
-            statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = _panMove, PanNumber = pan });
+            PanMoveStatus = PanMoveStatuses.PAN_MOVE_STOPPED;
+            statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = pan });
         }
 
         private void RunTare(List<IMercuryStatus> statuses)
