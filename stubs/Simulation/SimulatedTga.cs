@@ -247,18 +247,18 @@ namespace CalroVex.Simulation
                 case TGAPCUSetPunchPanCommand punch:
                     if (!PanPunchAvailable) return false;
                     MovePan(punch.PanNumber, statuses);
-                    statuses.Add(new MercuryPCUAutoMotionStatus { PunchSensorForce = PunchSensorForce, PunchSensorVoltage = PunchSensorVoltage });
+                    statuses.Add(Motion(MercuryMotionStatuses.Passive));
                     return true;
                 case TGAPCUOpenFurnaceCommand _:
                 case TGAPCUCloseFurnaceCommand _:
                     FurnaceOpen = command is TGAPCUOpenFurnaceCommand;
-                    statuses.Add(new MercuryPCUAutoMotionStatus { MotionStatus = MercuryMotionStatuses.Active });
-                    statuses.Add(new MercuryPCUAutoMotionStatus { MotionStatus = MercuryMotionStatuses.Passive });
+                    statuses.Add(Motion(MercuryMotionStatuses.Active));
+                    statuses.Add(Motion(MercuryMotionStatuses.Passive));
                     return true;
                 case TGAPCUStopMotionCommand _:
                     PanMoveStatus = PanMoveStatuses.PAN_MOVE_STOPPED;
                     statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = MovingPan });
-                    statuses.Add(new MercuryPCUAutoMotionStatus { MotionStatus = MercuryMotionStatuses.Passive });
+                    statuses.Add(Motion(MercuryMotionStatuses.Passive));
                     return true;
                 case TGATransducerSetPanListForTareCommand tare:
                     _tareSelection = tare.TrayLocations.Take(tare.NumberOfPans).ToList();
@@ -378,6 +378,11 @@ namespace CalroVex.Simulation
             statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatuses.PAN_MOVE_MOYING, PanNumber = pan });
             PanMoveStatus = PanMoveStatuses.PAN_MOVE_STOPPED;
             statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = pan });
+        }
+
+        private MercuryPCUAutoMotionStatus Motion(MercuryMotionStatuses motion)
+        {
+            return new MercuryPCUAutoMotionStatus { MotionStatus = motion, PunchSensorForce = PunchSensorForce, PunchSensorVoltage = PunchSensorVoltage };
         }
 
         private void RunTare(List<IMercuryStatus> statuses)
