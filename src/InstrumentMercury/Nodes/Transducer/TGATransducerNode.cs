@@ -139,6 +139,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             Instrument.AddCommandDefinition(new TGATransducerSetPanListForPreWeighCommand(), null);
             Instrument.AddCommandDefinition(new MercuryGenericAction(DeviceActionKey.PreweighStart, "GenericAction"), null);
             Instrument.AddCommandDefinition(new MercuryGenericAction(DeviceActionKey.PreweighCancel, "GenericAction"), null);
+            Instrument.AddCommandDefinition(new MercuryGenericAction(DeviceActionKey.TransducerBeginTareSequence, "GenericAction"), null);
             Instrument.AddCommandDefinition(new MercuryGenericAction(DeviceActionKey.ResetTransducerUserMaxTemperature, "GenericAction"), null);
             Instrument.AddCommandDefinition(new MercuryGenericGet(DeviceRequestKey.GetTransducerUserMaxTemperature, "GenericGet"), new TGACmdGetFurnaceLifespanResponse());
 
