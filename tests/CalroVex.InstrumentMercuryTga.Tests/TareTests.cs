@@ -40,13 +40,13 @@ namespace CalroVex.InstrumentMercuryTga.Tests
 
             Assert.True(_transducer.TareSinglePan(6));
 
-            Host.WaitUntil(() => _transducer.TareSequenceState == TareSequenceStates.Complete);
+            Host.WaitUntil(() => states.Count == 2);
             var sent = _tga.Received.Select(r => r.Id).ToList();
             Assert.Equal(new uint[] { 6 }, _tga.Received.Select(r => r.Item).OfType<TGATransducerSetPanListForTareCommand>().Single().TrayLocations);
             Assert.True(sent.IndexOf(DeviceActionKey.TransducerBeginTareSequence) > sent.IndexOf(new TGATransducerSetPanListForTareCommand().Id));
             Assert.Equal(new (TareSequenceStates, uint?, int)[] { (TareSequenceStates.Taring, 6, 0), (TareSequenceStates.Complete, null, 0) }, states);
-            Host.WaitUntil(() => _transducer.TareItems[5].TareWeight == 55.5f);
-            Assert.Equal(MercurySensorLocation.Tray, _transducer.TareItems[5].SensorLocation);
+            Host.WaitUntil(() => _transducer.TareItems[5].SensorLocation == MercurySensorLocation.Tray);
+            Assert.Equal(55.5f, _transducer.TareItems[5].TareWeight);
         }
 
         [Fact]
