@@ -25,6 +25,7 @@ var tga = new SimulatedTga
     FurnaceHours = 412.5f
 };
 var instrument = new TGAInstrument(tga);
+((MercuryLog)instrument.Log).EchoToConsole = true;
 if (!instrument.Connect())
 {
     Console.WriteLine("Could not connect");
