@@ -123,10 +123,7 @@ namespace CalroVex.InstrumentSupport
     {
         public UnknownProcedureTypeException(int type) : base("Unknown procedure type: " + type)
         {
-            ProcedureType = type;
         }
-
-        public int ProcedureType { get; }
     }
 
     /// <summary>Temperature limits of an instrument, with change notification.</summary>
@@ -138,12 +135,9 @@ namespace CalroVex.InstrumentSupport
 
         protected MercuryInstrumentLimits(IMercuryInstrument instrument)
         {
-            Instrument = instrument;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-
-        public IMercuryInstrument Instrument { get; }
 
         public float MinTemperature
         {
