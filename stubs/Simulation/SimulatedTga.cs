@@ -33,15 +33,9 @@ namespace CalroVex.Simulation
         private BalanceStates _balanceState = BalanceStates.Closed;
         private MercuryProgressMode _progressMode;
         private int _loadedPan;
-        private TareSequenceStates _tareState;
-        private uint _tareCycles;
         private bool _preWeighActive;
-        private PreWeightState _preWeighState;
         private int _preWeighPan;
         private int _preWeighCycles;
-        private WeightCalibrationModes _calMode;
-        private int _calStep;
-        private WeightCalibrationStates _calState;
 
         public event Action<IMercuryStatus> StatusReceived;
 
@@ -76,6 +70,14 @@ namespace CalroVex.Simulation
         public float FurnaceHours { get; set; }
         public TGATransducerSetReferenceWeightsCommand ReferenceWeights { get; private set; }
         public TGATransducerGetWeightCalResponse AppliedCalibration { get; set; }
+        public TareSequenceStates TareSequenceState { get; set; }
+        public uint TareCyclesRemaining { get; set; }
+        public PreWeightState PreWeighState { get; set; }
+        public WeightCalibrationModes WeightCalMode { get; set; }
+        public WeightCalibrationStates WeightCalState { get; set; }
+
+        /// <summary>0 empty, 1 lower, 2 upper weight, 3 done.</summary>
+        public int WeightCalStep { get; set; }
 
         /// <summary>Ids of the commands the instrument refuses.</summary>
         public HashSet<uint> Refused { get; } = new HashSet<uint>();
@@ -271,9 +273,9 @@ namespace CalroVex.Simulation
                     return true;
                 case TGATransducerStartWeightCalCommand start:
                     if (ReferenceWeights == null) return false;
-                    _calMode = start.CalMode;
-                    _calStep = 0;
-                    _calState = WeightCalibrationStates.InProgress;
+                    WeightCalMode = start.CalMode;
+                    WeightCalStep = 0;
+                    WeightCalState = WeightCalibrationStates.InProgress;
                     SetProgress(MercuryProgressMode.WeightCalibrating, statuses);
                     statuses.Add(WeightCalStatus());
                     return true;
@@ -310,8 +312,8 @@ namespace CalroVex.Simulation
                     return true;
                 case DeviceRequestKey.GetTransducerTareSequenceState:
                     var sequence = (TGATransducerGetTareSequenceStateResponse)response;
-                    sequence.TareCyclesRemaining = _tareCycles;
-                    sequence.TareSequenceState = _tareState;
+                    sequence.TareCyclesRemaining = TareCyclesRemaining;
+                    sequence.TareSequenceState = TareSequenceState;
                     sequence.TareItems = TareItems();
                     return true;
                 case DeviceRequestKey.GetTransducerIdleWeightState:
@@ -346,24 +348,24 @@ namespace CalroVex.Simulation
                     return true;
                 case DeviceActionKey.PreweighCancel:
                     _preWeighActive = false;
-                    _preWeighState = PreWeightState.Cancelled;
+                    PreWeighState = PreWeightState.Cancelled;
                     statuses.Add(PreWeighStatus());
                     SetProgress(MercuryProgressMode.Idle, statuses);
                     return true;
                 case DeviceActionKey.ContinueTransducerUserWeightCalState:
-                    if (_calState != WeightCalibrationStates.InProgress) return false;
-                    if (++_calStep > 2)
+                    if (WeightCalState != WeightCalibrationStates.InProgress) return false;
+                    if (++WeightCalStep > 2)
                     {
-                        _calState = WeightCalibrationStates.CalibrationComplete;
+                        WeightCalState = WeightCalibrationStates.CalibrationComplete;
                         AppliedCalibration = new TGATransducerGetWeightCalResponse();
                         CopyProperties(ReferenceWeights, AppliedCalibration);
-                        AppliedCalibration.CalType = _calMode;
+                        AppliedCalibration.CalType = WeightCalMode;
                         SetProgress(MercuryProgressMode.Idle, statuses);
                     }
                     statuses.Add(WeightCalStatus());
                     return true;
                 case DeviceActionKey.CancelTransducerUserWeightCal:
-                    _calState = WeightCalibrationStates.Cancelled;
+                    WeightCalState = WeightCalibrationStates.Cancelled;
                     statuses.Add(WeightCalStatus());
                     SetProgress(MercuryProgressMode.Idle, statuses);
                     return true;
@@ -388,18 +390,18 @@ namespace CalroVex.Simulation
         private void RunTare(List<IMercuryStatus> statuses)
         {
             SetProgress(MercuryProgressMode.Taring, statuses);
-            _tareState = TareSequenceStates.Taring;
-            _tareCycles = (uint)_tareSelection.Count;
+            TareSequenceState = TareSequenceStates.Taring;
+            TareCyclesRemaining = (uint)_tareSelection.Count;
             foreach (var tray in _tareSelection)
             {
-                _tareCycles--;
+                TareCyclesRemaining--;
                 _tareWeights[tray - 1] = PanWeights[tray - 1];
                 var sample = TareItems().First(item => item.TrayLocation == tray);
                 sample.SensorLocation = MercurySensorLocation.Sample;
-                statuses.Add(new TGATransducerTareStateChangeStatus { TareCyclesRemaining = _tareCycles, TareSequenceState = _tareState, TareItems = { sample } });
+                statuses.Add(new TGATransducerTareStateChangeStatus { TareCyclesRemaining = TareCyclesRemaining, TareSequenceState = TareSequenceState, TareItems = { sample } });
             }
-            _tareState = TareSequenceStates.Complete;
-            statuses.Add(new TGATransducerTareStateChangeStatus { TareCyclesRemaining = 0, TareSequenceState = _tareState });
+            TareSequenceState = TareSequenceStates.Complete;
+            statuses.Add(new TGATransducerTareStateChangeStatus { TareCyclesRemaining = 0, TareSequenceState = TareSequenceState });
             statuses.Add(new TGATransducerTareStatus { TareItems = TareItems().Where(item => _tareSelection.Contains(item.TrayLocation)).ToList() });
             SetProgress(MercuryProgressMode.Idle, statuses);
         }
@@ -408,7 +410,7 @@ namespace CalroVex.Simulation
         {
             SetProgress(MercuryProgressMode.PreWeighing, statuses);
             _preWeighActive = true;
-            _preWeighState = PreWeightState.Weighing;
+            PreWeighState = PreWeightState.Weighing;
             _preWeighCycles = _preWeighSelection.Count;
             foreach (var tray in _preWeighSelection)
             {
@@ -418,7 +420,7 @@ namespace CalroVex.Simulation
                 statuses.Add(PreWeighStatus());
             }
             _preWeighActive = false;
-            _preWeighState = PreWeightState.Complete;
+            PreWeighState = PreWeightState.Complete;
             _preWeighPan = 0;
             statuses.Add(PreWeighStatus());
             SetProgress(MercuryProgressMode.Idle, statuses);
@@ -440,7 +442,7 @@ namespace CalroVex.Simulation
             var status = new TGATransducerPreWeighStatus
             {
                 SequenceActive = _preWeighActive,
-                PreWeightState = _preWeighState,
+                PreWeightState = PreWeighState,
                 CurrentPanPreWeighing = _preWeighPan,
                 CyclesRemaining = _preWeighCycles
             };
@@ -455,13 +457,13 @@ namespace CalroVex.Simulation
 
         private TGATransducerWeightCalStatus WeightCalStatus()
         {
-            var point = _calStep == 0 ? WeightCalibrationPoint.EmptyWeight : _calStep == 1 ? WeightCalibrationPoint.LowerWeight : WeightCalibrationPoint.UpperWeight;
+            var point = WeightCalStep == 0 ? WeightCalibrationPoint.EmptyWeight : WeightCalStep == 1 ? WeightCalibrationPoint.LowerWeight : WeightCalibrationPoint.UpperWeight;
             return new TGATransducerWeightCalStatus
             {
-                CalibrationType = _calMode,
+                CalibrationType = WeightCalMode,
                 CalibrationPoint = point,
                 CalibrationWeightRange = point,
-                CalibrationState = _calState
+                CalibrationState = WeightCalState
             };
         }
 

@@ -38,6 +38,13 @@ namespace CalroVex.InstrumentMercuryTga.Tests
                 FurnaceType = TgaFurnaceTypes.Hi1750,
                 FurnaceHours = 120,
                 BalanceState = BalanceStates.Open,
+                IdleTemperature = 42,
+                TareSequenceState = TareSequenceStates.Taring,
+                TareCyclesRemaining = 3,
+                PreWeighState = PreWeightState.Cancelled,
+                WeightCalMode = WeightCalibrationModes.Manual,
+                WeightCalState = WeightCalibrationStates.InProgress,
+                WeightCalStep = 1,
                 AppliedCalibration = new TGATransducerGetWeightCalResponse
                 {
                     CalType = WeightCalibrationModes.Auto, AutoEmptyLocation = 3, AutoEmptyWeight = 300, AutoLowLocation = 4,
@@ -55,12 +62,13 @@ namespace CalroVex.InstrumentMercuryTga.Tests
             Assert.Equal((TGAAutoSamplerOption.AutoLoad, PanMoveStatuses.PAN_MOVE_MOYING, 7, true, true, TgaFurnaceTypes.Hi1750),
                 (pcu.SelectedAutoSamplerOption, pcu.PanMoveStatus, pcu.CurrentMovingPan, pcu.PanPunchAvailable, pcu.AuxiliaryHeaterEnabled, pcu.FurnaceType));
             Assert.True(pcu.IsInMotion);
+            Assert.Equal(42f, instrument.GetIdleTemperature());
             var transducer = (TGATransducerNode)instrument.Transducer;
             Assert.Equal(25, transducer.TareItems.Count);
             Assert.Equal(MercuryPanTypesEnum.Alumina, transducer.TareItems[2].PanType);
-            Assert.Equal((BalanceStates.Open, 120f, TareSequenceStates.Idle, PreWeightState.Idle),
-                (transducer.BalanceState, transducer.Hours, transducer.TareSequenceState, transducer.PreWeigh.PreWeighState));
-            Assert.Equal((WeightCalibrationModes.Auto, WeightCalStep.Empty, WeightCalibrationStates.Idle),
+            Assert.Equal((BalanceStates.Open, 120f, TareSequenceStates.Taring, 3, PreWeightState.Cancelled),
+                (transducer.BalanceState, transducer.Hours, transducer.TareSequenceState, transducer.TareCyclesRemaining, transducer.PreWeigh.PreWeighState));
+            Assert.Equal((WeightCalibrationModes.Manual, WeightCalStep.Lower, WeightCalibrationStates.InProgress),
                 (transducer.WeightCal.CurrentCalMode, transducer.WeightCal.CurrentCalibrationPoint, transducer.CurrentCalibrationState));
             var auto = transducer.WeightCal.AutoWeightParameters;
             Assert.Equal((3u, 300.0, 4u, 400.0, 5u, 1400.0, 0.2f),

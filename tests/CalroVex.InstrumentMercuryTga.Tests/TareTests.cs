@@ -70,6 +70,12 @@ namespace CalroVex.InstrumentMercuryTga.Tests
             Assert.True(_transducer.RefreshTareItems());
             Assert.NotSame(before, _transducer.TareItems);
             Assert.Equal(MercuryPanTypesEnum.PlatinumHT, _transducer.TareItems[0].PanType);
+
+            var cycles = new List<(TareSequenceStates, int)>();
+            _transducer.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(_transducer.TareSequenceState)) cycles.Add((_transducer.TareSequenceState, _transducer.TareCyclesRemaining)); };
+            Assert.True(_transducer.StartTareCalibration());
+            Host.WaitUntil(() => cycles.Count == 3);
+            Assert.Equal(new[] { (TareSequenceStates.Taring, 1), (TareSequenceStates.Taring, 0), (TareSequenceStates.Complete, 0) }, cycles);
         }
 
         [Fact]
