@@ -25,7 +25,6 @@ namespace CalroVex.Simulation
         private const int Pans = 25;
         private readonly object _gate = new object();
         private readonly List<(uint Id, IInstrumentItem Item)> _received = new List<(uint, IInstrumentItem)>();
-        private readonly Dictionary<uint, MercuryCommand> _calibrations = new Dictionary<uint, MercuryCommand>();
         private readonly float[] _tareWeights = new float[Pans];
         private readonly float?[] _measuredWeights = new float?[Pans];
         private List<uint> _tareSelection = new List<uint>();
@@ -200,8 +199,6 @@ namespace CalroVex.Simulation
                 case TGACmdSetDtaCalibrationCommand _:
                 case TGAPCUSetPanPunchCalCommand _:
                 case TGATransducerSetMagnetCalCommand _:
-                    _calibrations[command.Id] = (MercuryCommand)command;
-                    return true;
                 case TGACmdGetTemperatureCalibrationCommand _:
                 case TGACmdGetRoomTemperatureCommand _:
                 case TGACmdGetDtaCalibrationCommand _:
@@ -323,12 +320,7 @@ namespace CalroVex.Simulation
                     ((TGATransducerGetPreWeighStatusResponse)response).PreWeighStatus = PreWeighStatus();
                     return true;
                 case DeviceRequestKey.GetTransducerUserWeightCalStatus:
-                    var calStatus = WeightCalStatus();
-                    var calResponse = (TGATransducerGetWeightCalStatusResponse)response;
-                    calResponse.CalibrationType = calStatus.CalibrationType;
-                    calResponse.CalibrationPoint = calStatus.CalibrationPoint;
-                    calResponse.CalibrationWeightRange = calStatus.CalibrationWeightRange;
-                    calResponse.CalibrationState = calStatus.CalibrationState;
+                    CopyProperties(WeightCalStatus(), response);
                     return true;
                 case DeviceRequestKey.GetTransducerUserWeightCalState:
                     if (AppliedCalibration == null) return false;
