@@ -231,14 +231,12 @@ namespace CalroVex.Simulation
                     return true;
                 case TGAPCUSetLoadPanCommand load:
                     MovePan(load.PanNumber, statuses);
-                    _loadedPan = load.PanNumber;
-                    statuses.Add(new TGAPCUSampleStatus { LoadedPanNumber = _loadedPan, LoadedPanType = PanTypes[_loadedPan - 1] });
+                    SetLoadedPan(load.PanNumber, statuses);
                     return true;
                 case TGAPCUSetUnloadPanCommand _:
                     if (_loadedPan == 0) return false;
                     MovePan(_loadedPan, statuses);
-                    _loadedPan = 0;
-                    statuses.Add(new TGAPCUSampleStatus { LoadedPanNumber = 0, LoadedPanType = MercuryPanTypesEnum.Pan });
+                    SetLoadedPan(0, statuses);
                     return true;
                 case TGAPCUSetPanToFrontCommand front:
                     MovePan(front.PanNumber, statuses);
@@ -301,8 +299,7 @@ namespace CalroVex.Simulation
                     return true;
                 case 0x03013019:
                     MovePan(0, statuses);
-                    _loadedPan = 0;
-                    statuses.Add(new TGAPCUSampleStatus { LoadedPanNumber = 0, LoadedPanType = MercuryPanTypesEnum.Pan });
+                    SetLoadedPan(0, statuses);
                     return true;
                 case DeviceRequestKey.GetTransducerTareStatus:
                     ((TGATransducerGetTareStatusResponse)response).TareStatus = new TGATransducerTareStatus { TareItems = TareItems() };
@@ -372,6 +369,13 @@ namespace CalroVex.Simulation
             statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatuses.PAN_MOVE_MOYING, PanNumber = pan });
             PanMoveStatus = PanMoveStatuses.PAN_MOVE_STOPPED;
             statuses.Add(new TGAPCUPanMoveStatus { PanMoveStatus = PanMoveStatus, PanNumber = pan });
+        }
+
+        /// <summary>Pan 0 is none: the sample position is empty.</summary>
+        private void SetLoadedPan(int pan, List<IMercuryStatus> statuses)
+        {
+            _loadedPan = pan;
+            statuses.Add(new TGAPCUSampleStatus { LoadedPanNumber = pan, LoadedPanType = pan == 0 ? MercuryPanTypesEnum.Pan : PanTypes[pan - 1] });
         }
 
         private MercuryPCUAutoMotionStatus Motion(MercuryMotionStatuses motion)
@@ -449,7 +453,7 @@ namespace CalroVex.Simulation
 
         private TGATransducerWeightCalStatus WeightCalStatus()
         {
-            var point = WeightCalStep == 0 ? WeightCalibrationPoint.EmptyWeight : WeightCalStep == 1 ? WeightCalibrationPoint.LowerWeight : WeightCalibrationPoint.UpperWeight;
+            var point = (WeightCalibrationPoint)Math.Min(WeightCalStep, 2);
             return new TGATransducerWeightCalStatus
             {
                 CalibrationType = WeightCalMode,
