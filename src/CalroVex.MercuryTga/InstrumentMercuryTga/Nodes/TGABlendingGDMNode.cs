@@ -10,6 +10,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
 	{
 		private float _currentChannelAPercent;
 		private float _currentChannelBPercent;
+		private readonly object _signalLock = new object();
 
 		public TGABlendingGDMNode(IMercuryInstrument instrument, IMercuryCortex cortex) : base(instrument)
 		{
@@ -20,6 +21,8 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
 		{
 			Task.Factory.StartNew(() =>
 			{
+				lock (_signalLock)
+				{
 				var realtimeSignals = (MercuryRealTimeSignalsStatus) Instrument.Cortex.RealTimeSignalsStatus;
 				if ((realtimeSignals == null) || (realtimeSignals.SignalList.Count <= 141)) return;
 
@@ -28,6 +31,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
 				var newChanelB = realtimeSignals.SignalList[141];
 				if (_currentChannelAPercent != newChanelA) CurrentChannelAPercent = newChanelA;
 				if (_currentChannelBPercent != newChanelB) CurrentChannelBPercent = newChanelB;
+				}
 			});
 		}
 
