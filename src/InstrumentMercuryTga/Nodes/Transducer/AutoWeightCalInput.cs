@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
         private float _validationCriteria = 0.1F;
         private uint _autoEmptyLocation =23;
         private uint _autoLowLocation =24;
-        private uint _autoHighLocation =24;
+        private uint _autoHighLocation =25;
 
 
 
