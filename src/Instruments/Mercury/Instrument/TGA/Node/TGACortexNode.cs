@@ -90,16 +90,22 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
         public override bool ModifyProcedure(IMercuryProcedure procedure, Action<bool, InstrumentCommand> onCompletion = null)
         {
             uint oldId = procedure.Id;
-            procedure.Id = ModifyProcedureMessageId;
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                procedure.Id = ModifyProcedureMessageId;
-                InstrumentCommand result = Instrument.SendCommand(procedure);
+                InstrumentCommand result;
+                try
+                {
+                    procedure.Id = ModifyProcedureMessageId;
+                    result = Instrument.SendCommand(procedure);
+                }
+                finally
+                {
+                    procedure.Id = oldId;
+                }
                 if (onCompletion != null)
                 {
                     onCompletion(result.Result == InstrumentCommandResult.Success, result);
                 }
-                procedure.Id = oldId;
 
             });
             return true;
@@ -195,9 +201,9 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             if (onCompletion != null)
             {
                 System.Threading.Tasks.Task.Factory.StartNew(() => {
-                    procedure = GetModifiedProcedure(null);
-                    procedure = procedure ?? GetInitialProcedure(null);
-                    onCompletion(procedure != null, procedure);
+                    IMercuryProcedure newProcedure = GetModifiedProcedure(null);
+                    newProcedure = newProcedure ?? GetInitialProcedure(null);
+                    onCompletion(newProcedure != null, newProcedure);
                 });
             }
             else
@@ -383,7 +389,8 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                         if (exoResponse != null &&
                             HeatExchangerOn != exoResponse.IsEnabled)
                         {
-                            HeatExchangerOn = exoResponse.IsEnabled;
+                            _heatExchangerOn = exoResponse.IsEnabled;
+                            RaisePropertyChanged("HeatExchangerOn");
                         }
                     }
                     response = Instrument.SendCommand(new TGAGDMGetInstrumentType());
