@@ -1,8 +1,3 @@
-#region
-
-
-#endregion
-
 namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
 {
     public enum WeightCalStep
