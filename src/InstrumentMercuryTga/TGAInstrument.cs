@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using CalroVex.InstrumentMercury;
@@ -34,10 +33,10 @@ namespace CalroVex.InstrumentMercuryTga
     {
       get
       {
-        var mercuryPcu = this.Nodes.ToList<IMercuryNodeBase>().Find((Predicate<IMercuryNodeBase>) (n => n.Role == MercuryNodeRole.PCU)) as ITGAPCU;
+        var mercuryPcu = this.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.PCU) as ITGAPCU;
         if (mercuryPcu == null)
           throw new NotSupportedException("PCU NOT AVAILBLE IN THIS INSTRUMENT!");
-        return (IMercuryPCU) mercuryPcu;
+        return mercuryPcu;
       }
     }
 
@@ -45,7 +44,7 @@ namespace CalroVex.InstrumentMercuryTga
     {
       get
       {
-        TGABlendingGDMNode mercuryBlendingGdmNode = this.Nodes.ToList<IMercuryNodeBase>().Find((Predicate<IMercuryNodeBase>) (n => n.Role == MercuryNodeRole.BlendingGDM)) as TGABlendingGDMNode;
+        TGABlendingGDMNode mercuryBlendingGdmNode = this.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.BlendingGDM) as TGABlendingGDMNode;
         if (mercuryBlendingGdmNode == null)
           throw new NotSupportedException("TGABlendingGDMNode NOT AVAILBLE IN THIS INSTRUMENT!");
         return mercuryBlendingGdmNode;
@@ -56,7 +55,7 @@ namespace CalroVex.InstrumentMercuryTga
     {
       get
       {
-        var mercuryCortexNode = this.Nodes.ToList<IMercuryNodeBase>().Find((Predicate<IMercuryNodeBase>) (n => n.Role == MercuryNodeRole.Cortex)) as ITGACortex;
+        var mercuryCortexNode = this.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.Cortex) as ITGACortex;
         if (mercuryCortexNode == null)
           throw new NotSupportedException("TGACortex NOT AVAILBLE IN THIS INSTRUMENT!");
         return mercuryCortexNode;
@@ -70,10 +69,10 @@ namespace CalroVex.InstrumentMercuryTga
     {
       get
       {
-        var instrumentNodeBase = this.Nodes.ToList<IMercuryNodeBase>().Find((Predicate<IMercuryNodeBase>) (n => n.Role == MercuryNodeRole.Transducer)) as ITGATransducer;
-        if (instrumentNodeBase == null)
+        var transducer = this.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.Transducer) as ITGATransducer;
+        if (transducer == null)
           throw new NotSupportedException("TRANSDUCER NOT AVAILBLE IN THIS INSTRUMENT!");
-        return (IMercuryTransducer) instrumentNodeBase;
+        return transducer;
       }
     }
 
@@ -84,10 +83,10 @@ namespace CalroVex.InstrumentMercuryTga
     {
       get
       {
-        var tgaasNode = this.Nodes.ToList<IMercuryNodeBase>().Find((Predicate<IMercuryNodeBase>) (n => n.Role == MercuryNodeRole.PCU)) as ITGAASNode;
-        if (tgaasNode == null)
+        var autoSampler = this.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.PCU) as ITGAASNode;
+        if (autoSampler == null)
           throw new NotSupportedException("AUTOSAMPLER NOT AVAILABLE!");
-        return (IMercuryAutoSampler) tgaasNode;
+        return autoSampler;
       }
     }
 
@@ -107,20 +106,19 @@ namespace CalroVex.InstrumentMercuryTga
         /// </summary>
     private void Initialize()
     {
-      this.Limits = (MercuryInstrumentLimits) new TGAInstrumentLimits((IMercuryInstrument) this);
-      this.Settings = (IMercuryInstrumentSettings) new TGAInstrumentSettings();
-      InstrumentItemSegmentFactorySingleton.SegmentFactory = (IInstrumentItemSegmentFactory) this;
-      File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TgaTempCalStandards.xml");
-      this.ConnectionStateChanged += (Action<InstrumentConnectionState>) (state =>
+      this.Limits = new TGAInstrumentLimits(this);
+      this.Settings = new TGAInstrumentSettings();
+      InstrumentItemSegmentFactorySingleton.SegmentFactory = this;
+      this.ConnectionStateChanged += state =>
       {
         if (state != InstrumentConnectionState.Connected)
           return;
-        Task.Factory.StartNew((Action) (() =>
+        Task.Factory.StartNew(() =>
         {
           if (!this.LoadSettingsFile())
-            this.Settings = (IMercuryInstrumentSettings) new TGAInstrumentSettings();
-        }));
-      });
+            this.Settings = new TGAInstrumentSettings();
+        });
+      };
     }
 
         /// <summary>
@@ -315,8 +313,8 @@ namespace CalroVex.InstrumentMercuryTga
               Resources.Other)
           };
           if (!((ITGAASNode) PCU).PanPunchAvailable)
-            mercuryPanTypeList.Remove(mercuryPanTypeList.FirstOrDefault<MercuryPanType>(
-              (Func<MercuryPanType, bool>) (x => x.PanType == MercuryPanTypesEnum.SealedAluminum)));
+            mercuryPanTypeList.Remove(mercuryPanTypeList.FirstOrDefault(
+              x => x.PanType == MercuryPanTypesEnum.SealedAluminum));
           this._panTypeList = mercuryPanTypeList;
         }
         return this._panTypeList;
@@ -345,36 +343,36 @@ namespace CalroVex.InstrumentMercuryTga
         protected override void InitializeDefinitions()
     {
       base.InitializeDefinitions();
-      this.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.SetProcedureData, "TGACmdSetProcedureAction", (IInstrumentItem) new TGACmdSetProcedureAction(), (IInstrumentItem) null)
+      this.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.SetProcedureData, "TGACmdSetProcedureAction", new TGACmdSetProcedureAction(), null)
       {
         ResponseTimeout = 10000
       });
-      this.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GetProcedureData, "TGACmdGetProcedureAction", (IInstrumentItem) new TGACmdGetProcedureAction(), (IInstrumentItem) new TGACmdGetProcedureAction())
+      this.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GetProcedureData, "TGACmdGetProcedureAction", new TGACmdGetProcedureAction(), new TGACmdGetProcedureAction())
       {
         ResponseTimeout = 10000
       });
       var cortexNode = new TGACortexNode(this);
       var nodes = new List<IMercuryNode>()
       {
-        (IMercuryNode) cortexNode,
-        (IMercuryNode) new TGAASNode(this),
-        (IMercuryNode) new TGATransducerNode(this),
-        (IMercuryNode) new TGAPCUNode(this),
-        (IMercuryNode) new MercuryGDMNode(this),
-        (IMercuryNode) new TGABlendingGDMNode(this, cortexNode)
+        cortexNode,
+        new TGAASNode(this),
+        new TGATransducerNode(this),
+        new TGAPCUNode(this),
+        new MercuryGDMNode(this),
+        new TGABlendingGDMNode(this, cortexNode)
       };
-      this.Nodes = (IReadOnlyList<IMercuryNodeBase>) nodes;
+      this.Nodes = nodes;
     }
 
     public override List<int> GetRealTimeSignalList(ApplicationUserLevel userLevel)
     {
-      var intList = new List<int>();
+      var signalList = new List<int>();
       switch (userLevel)
       {
         case ApplicationUserLevel.UserAuthorized:
         case ApplicationUserLevel.ServiceAuthorized:
         case ApplicationUserLevel.Tempcon:
-          intList.AddRange(
+          signalList.AddRange(
             Enum.GetValues(typeof (TgaSignalIds))
               .Cast<object>()
               .Where(value => (int) value != 0
@@ -384,35 +382,35 @@ namespace CalroVex.InstrumentMercuryTga
         case ApplicationUserLevel.Undefined:
         case ApplicationUserLevel.UserUnauthorized:
         case ApplicationUserLevel.ServiceUnauthorized:
-          intList.Add(90);
-          intList.Add(104);
+          signalList.Add(90);
+          signalList.Add(104);
           if (Cortex.IsDtaEnabled)
-            intList.Add(56);
-          intList.Add(2);
-          intList.Add(3);
-          intList.Add(60);
-          intList.Add(4);
+            signalList.Add(56);
+          signalList.Add(2);
+          signalList.Add(3);
+          signalList.Add(60);
+          signalList.Add(4);
           if (Cortex.IsModulationEnabled)
-            intList.Add(124);
+            signalList.Add(124);
 
-          intList.Add(59);
+          signalList.Add(59);
           if (Cortex.IsModulationEnabled)
           {
-            intList.Add(123);
-            intList.Add(125);
+            signalList.Add(123);
+            signalList.Add(125);
           }
           if (BlendingGdm != null && BlendingGdm.IsOnline)
           {
                         //Add on BGDM signals
-            intList.Add(139);
-            intList.Add(141);
-            intList.Add(140);
-            intList.Add(142);
+            signalList.Add(139);
+            signalList.Add(141);
+            signalList.Add(140);
+            signalList.Add(142);
           }
 
           break;
       }
-      return intList;
+      return signalList;
     }
 
         /// <summary>
@@ -531,7 +529,7 @@ namespace CalroVex.InstrumentMercuryTga
         /// <returns>Default GDM Flow</returns>
         public override float GetDefaultGdmFlow()
         {
-            return PCU is ITGAPCU ? (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.Hi1750 ? (float)60 : (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.UltraFast ? 25f : (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.Super1200 ? 90f : 50f))) : 50f;
+            return PCU is ITGAPCU ? (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.Hi1750 ? 60f : (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.UltraFast ? 25f : (((ITGAPCU)PCU).FurnaceType == TgaFurnaceTypes.Super1200 ? 90f : 50f))) : 50f;
         }
 
         /// <summary>
