@@ -30,30 +30,30 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
           : base(instrument)
         {
             
-            base.Instrument.AddStatusDefinition(this, (IMercuryStatus)new TGAPCUPanMoveStatus());
-            base.Instrument.AddStatusDefinition(this, (IMercuryStatus)new TGAPCUSampleStatus());
-            base.Instrument.AddStatusDefinition(this, (IMercuryStatus)new TGAPCUPowerStatus());
-            base.Instrument.AddStatusDefinition(this, (IMercuryStatus)new TGAPCUBoardParameterStatus());
+            base.Instrument.AddStatusDefinition(this, new TGAPCUPanMoveStatus());
+            base.Instrument.AddStatusDefinition(this, new TGAPCUSampleStatus());
+            base.Instrument.AddStatusDefinition(this, new TGAPCUPowerStatus());
+            base.Instrument.AddStatusDefinition(this, new TGAPCUBoardParameterStatus());
 
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUMotionControlCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUGetFurnaceTypeCommand(), (MercuryResponse)new TGAPCUGetFurnaceTypeResponse(), 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUOpenFurnaceCommand(), (MercuryResponse)null, 30000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUCloseFurnaceCommand(), (MercuryResponse)null, 30000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUStopMotionCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetPanToFrontCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetLoadPanCommand(), (MercuryResponse)null, 60000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetUnloadPanCommand(), (MercuryResponse)null, 60000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetPunchPanCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetAutoSamplerOption(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUGetAutoSamplerOption(), (MercuryResponse)new TGAPCUGetAutoSamplerOptionResponse(), 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetPanPunchAvailableCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUGetPanPunchAvailableCommand(), (MercuryResponse)new TGAPCUGetPanPunchAvailableResponse(), 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetAuxiliaryHeaterEnableCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUGetAuxiliaryHeaterEnableCommand(), (MercuryResponse)new TGAPCUGetAuxiliaryHeaterEnableResponse(), 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new MercuryGenericGet(0x0300300Cu, "GenericGet"), (MercuryResponse)new TGAPCUPanMoveStatusResponse(), 10000, null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUSetPanPunchCalCommand(), (MercuryResponse)null, 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new TGAPCUGetPanPunchCalCommand(), (MercuryResponse)new TGAPCUGetPanPunchCalResponse(), 10000, (IMercuryNode)null);
-            base.Instrument.AddCommandDefinition((MercuryCommand)new MercuryGenericAction(0x03013019u, "GenericAction"), (MercuryResponse)null, 60000, (IMercuryNode)null);
+            base.Instrument.AddCommandDefinition(new TGAPCUMotionControlCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUGetFurnaceTypeCommand(), new TGAPCUGetFurnaceTypeResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUOpenFurnaceCommand(), null, 30000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUCloseFurnaceCommand(), null, 30000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUStopMotionCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetPanToFrontCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetLoadPanCommand(), null, 60000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetUnloadPanCommand(), null, 60000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetPunchPanCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetAutoSamplerOption(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUGetAutoSamplerOption(), new TGAPCUGetAutoSamplerOptionResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetPanPunchAvailableCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUGetPanPunchAvailableCommand(), new TGAPCUGetPanPunchAvailableResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetAuxiliaryHeaterEnableCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUGetAuxiliaryHeaterEnableCommand(), new TGAPCUGetAuxiliaryHeaterEnableResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new MercuryGenericGet(0x0300300Cu, "GenericGet"), new TGAPCUPanMoveStatusResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUSetPanPunchCalCommand(), null, 10000, null);
+            base.Instrument.AddCommandDefinition(new TGAPCUGetPanPunchCalCommand(), new TGAPCUGetPanPunchCalResponse(), 10000, null);
+            base.Instrument.AddCommandDefinition(new MercuryGenericAction(0x03013019u, "GenericAction"), null, 60000, null);
 
             _autoSampler = new MercuryAutoSamplerNode(instrument);
 
@@ -77,35 +77,35 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             {
                 case 0x0302300Cu:
                     {
-                        if (!(status is TGAPCUPanMoveStatus tgastatus))
+                        if (!(status is TGAPCUPanMoveStatus panMoveStatus))
                         {
                             return;
                         }
                         
-                        PanMoveStatus = tgastatus.PanMoveStatus;
-                        CurrentMovingPan = tgastatus.PanNumber;
+                        PanMoveStatus = panMoveStatus.PanMoveStatus;
+                        CurrentMovingPan = panMoveStatus.PanNumber;
                         break;
                     }
                 case 0x03023006u:
                     {
-                        if (!(status is MercuryPCUAutoMotionStatus mstatus))
+                        if (!(status is MercuryPCUAutoMotionStatus motionStatus))
                         {
                             return;
                         }
 
-                        PunchSensorForce = mstatus.PunchSensorForce;
-                        PunchSensorVoltage = mstatus.PunchSensorVoltage;
+                        PunchSensorForce = motionStatus.PunchSensorForce;
+                        PunchSensorVoltage = motionStatus.PunchSensorVoltage;
                         break;
                     }
                 case 0x0302300Au:
                     {
-                        if (!(status is TGAPCUSampleStatus tgastatus))
+                        if (!(status is TGAPCUSampleStatus sampleStatus))
                         {
                             return;
                         }
                         
-                        SampleReturnLocation = tgastatus.LoadedPanNumber;
-                        LoadedPanTypesEnum = tgastatus.LoadedPanType;
+                        SampleReturnLocation = sampleStatus.LoadedPanNumber;
+                        LoadedPanTypesEnum = sampleStatus.LoadedPanType;
                         break;
                     }
             }
@@ -123,7 +123,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
 
             Task.Factory.StartNew(() =>
             {
-                var result = this.Instrument.SendCommand((IInstrumentItem)new TGAPCUGetAutoSamplerOption(), null);
+                var result = this.Instrument.SendCommand(new TGAPCUGetAutoSamplerOption(), null);
                 if (result.Result == InstrumentCommandResult.Complete)
                 {
                     if (result.Response is TGAPCUGetAutoSamplerOptionResponse response)
@@ -136,7 +136,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 }
                 else
                 {
-                    this.Instrument.Log.Debug("Failed to get Autosampler Enabled from instrument.  Result = " + result.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to get Autosampler Enabled from instrument.  Result = " + result.Result.ToString(), false, null);
                 }
 
                 result = Instrument.SendCommand(new MercuryGenericGet(0x0300300Cu, "GenericGet"), null);
@@ -149,15 +149,15 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     }
                     else
                     {
-                        this.Instrument.Log.Debug("Failed to cast response to Get Pre Weigh Status Response", false, (Exception)null);
+                        this.Instrument.Log.Debug("Failed to cast response to Get Pre Weigh Status Response", false, null);
                     }
                 }
                 else
                 {
-                    this.Instrument.Log.Debug("Get Pre Weigh Status Command Failed: Result = " + result.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Get Pre Weigh Status Command Failed: Result = " + result.Result.ToString(), false, null);
                 }
 
-                result = this.Instrument.SendCommand((IInstrumentItem)new TGAPCUGetPanPunchAvailableCommand(), (Action<InstrumentCommand>)null);
+                result = this.Instrument.SendCommand(new TGAPCUGetPanPunchAvailableCommand(), null);
                 if (result.Result == InstrumentCommandResult.Complete)
                 {
                     if (result.Response is TGAPCUGetPanPunchAvailableResponse response)
@@ -168,10 +168,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 }
                 else
                 {
-                    this.Instrument.Log.Debug("Failed to get Pan Punch Available Property on instrument.  Result = " + result.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to get Pan Punch Available Property on instrument.  Result = " + result.Result.ToString(), false, null);
                 }
 
-                result = this.Instrument.SendCommand((IInstrumentItem)new TGAPCUGetAuxiliaryHeaterEnableCommand(), null);
+                result = this.Instrument.SendCommand(new TGAPCUGetAuxiliaryHeaterEnableCommand(), null);
                 if (result.Result == InstrumentCommandResult.Complete)
                 {
                     if (result.Response is TGAPCUGetAuxiliaryHeaterEnableResponse response)
@@ -182,7 +182,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 }
                 else
                 {
-                    this.Instrument.Log.Debug("Failed to get Auxiliary Heater Enabled Property on instrument.  Result = " + result.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to get Auxiliary Heater Enabled Property on instrument.  Result = " + result.Result.ToString(), false, null);
                 }
 
                 result = Instrument.SendCommand(new TGAPCUGetFurnaceTypeCommand(), null);
@@ -222,7 +222,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
         }
 
         public int NumberTrayLocations =>
-            (SelectedAutoSamplerOption != TGAAutoSamplerOption.AutoMaterialView) ? 0x19 : 1;
+            (SelectedAutoSamplerOption != TGAAutoSamplerOption.AutoMaterialView) ? 25 : 1;
 
         public bool TrayPresent => 
             true;
@@ -271,10 +271,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 {
                     TGAPCUSetAutoSamplerOption commandToSend = new TGAPCUSetAutoSamplerOption();
                     commandToSend.Selection = value;
-                    InstrumentCommand outcome = this.Instrument.SendCommand((IInstrumentItem)commandToSend, null);
+                    InstrumentCommand outcome = this.Instrument.SendCommand(commandToSend, null);
                     if (outcome.Result == InstrumentCommandResult.Complete)
                     {
-                        this.Instrument.Log.Debug("Autosampler type successfully changed to: " + value.ToString(), false, (Exception)null);
+                        this.Instrument.Log.Debug("Autosampler type successfully changed to: " + value.ToString(), false, null);
                         this._selectedAutoSamplerOption = value;
                         this.RaisePropertyChanged("SelectedAutoSamplerOption");
                         this.RaisePropertyChanged("CanEditPanLocations");
@@ -282,7 +282,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     }
                     else
                     {
-                        this.Instrument.Log.Debug("Failed to set AutoSampler Option on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), true, (Exception)null);
+                        this.Instrument.Log.Debug("Failed to set AutoSampler Option on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), true, null);
                     }
                 }
             }
@@ -312,7 +312,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 {
                     TGAPCUSetPanPunchAvailableCommand commandToSend = new TGAPCUSetPanPunchAvailableCommand();
                     commandToSend.IsAvailable = value;
-                    InstrumentCommand outcome = this.Instrument.SendCommand((IInstrumentItem)commandToSend, null);
+                    InstrumentCommand outcome = this.Instrument.SendCommand(commandToSend, null);
                     if (outcome.Result == InstrumentCommandResult.Complete)
                     {
                         this._panPunchAvailable = value;
@@ -320,7 +320,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     }
                     else
                     {
-                        this.Instrument.Log.Debug("Failed to set Pan Punch Available Property on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), false, (Exception)null);
+                        this.Instrument.Log.Debug("Failed to set Pan Punch Available Property on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), false, null);
                     }
                 }
             }
@@ -331,8 +331,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             InstrumentCommand outcome = this.Instrument.SendCommand(new TGAPCUGetPanPunchCalCommand(), null);
             if (outcome.Result == InstrumentCommandResult.Complete)
             {
-                TGAPCUGetPanPunchCalResponse response = outcome.Response as TGAPCUGetPanPunchCalResponse;
-                return response;
+                return outcome.Response as TGAPCUGetPanPunchCalResponse;
             }
             this.Instrument.Log.Debug("Failed to get the pan punch calibration: " + outcome.Result.ToString(), false, null);
             return null;
@@ -377,7 +376,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     }
                     else
                     {
-                        this.Instrument.Log.Debug("Failed to set Auxiliary Heater Enabled Property on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), false, (Exception)null);
+                        this.Instrument.Log.Debug("Failed to set Auxiliary Heater Enabled Property on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + value.ToString(), false, null);
                     }
                 }
             }
@@ -436,10 +435,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
         {
             Task.Factory.StartNew(() =>
             {
-                InstrumentCommand outcome = base.Instrument.SendCommand((IInstrumentItem)new TGAPCUSetUnloadPanCommand(), (Action<InstrumentCommand>)null);
+                InstrumentCommand outcome = base.Instrument.SendCommand(new TGAPCUSetUnloadPanCommand(), null);
                 if (outcome.Result != InstrumentCommandResult.Complete)
                 {
-                    this.Instrument.Log.Debug("Failed to set Unload Pan Command on instrument.  Result = " + outcome.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to set Unload Pan Command on instrument.  Result = " + outcome.Result.ToString(), false, null);
                 }
                 onCompletion?.Invoke(outcome.Result == InstrumentCommandResult.Complete);
             });
@@ -451,10 +450,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             Task.Factory.StartNew(() =>
             {
                 TGAPCUSetLoadPanCommand commandToSend = new TGAPCUSetLoadPanCommand { PanNumber = location };
-                InstrumentCommand outcome = base.Instrument.SendCommand((IInstrumentItem)commandToSend, (Action<InstrumentCommand>)null);
+                InstrumentCommand outcome = base.Instrument.SendCommand(commandToSend, null);
                 if (outcome.Result != InstrumentCommandResult.Complete)
                 {
-                    this.Instrument.Log.Debug("Failed to set Load Pan Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to set Load Pan Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, null);
                 }
                 onCompletion?.Invoke(outcome.Result == InstrumentCommandResult.Complete);
             });
@@ -468,7 +467,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 InstrumentCommand outcome = base.Instrument.SendCommand(new MercuryGenericAction(0x03013019u, "GenericAction"), null);
                 if (outcome.Result != InstrumentCommandResult.Complete)
                 {
-                    this.Instrument.Log.Debug("Failed to set Reset Autosampler Command on instrument.  Result = " + outcome.Result.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to set Reset Autosampler Command on instrument.  Result = " + outcome.Result.ToString(), false, null);
                 }
                 onCompletion?.Invoke(outcome.Result == InstrumentCommandResult.Complete);
             });
@@ -480,10 +479,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             Task.Factory.StartNew(() =>
             {
                 TGAPCUSetPanToFrontCommand commandToSend = new TGAPCUSetPanToFrontCommand { PanNumber = location };
-                InstrumentCommand outcome = base.Instrument.SendCommand((IInstrumentItem)commandToSend, (Action<InstrumentCommand>)null);
+                InstrumentCommand outcome = base.Instrument.SendCommand(commandToSend, null);
                 if (outcome.Result != InstrumentCommandResult.Complete)
                 {
-                    this.Instrument.Log.Debug("Failed to set Pan to Front Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to set Pan to Front Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, null);
                 }
                 onCompletion?.Invoke(outcome.Result == InstrumentCommandResult.Complete);
             });
@@ -498,10 +497,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 {
                     PanNumber = location
                 };
-                InstrumentCommand outcome = base.Instrument.SendCommand((IInstrumentItem)commandToSend, (Action<InstrumentCommand>)null);
+                InstrumentCommand outcome = base.Instrument.SendCommand(commandToSend, null);
                 if (outcome.Result != InstrumentCommandResult.Complete)
                 {
-                    this.Instrument.Log.Debug("Failed to set Pan Punch Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, (Exception)null);
+                    this.Instrument.Log.Debug("Failed to set Pan Punch Command on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + location.ToString(), false, null);
                 }
                 onCompletion?.Invoke(outcome.Result == InstrumentCommandResult.Complete);
             });
@@ -512,13 +511,13 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
         {
             TGAPCUSetAutoSamplerOption commandToSend = new TGAPCUSetAutoSamplerOption();
             commandToSend.Selection = option;
-            InstrumentCommand outcome = base.Instrument.SendCommand((IInstrumentItem)commandToSend, (Action<InstrumentCommand>)null);
+            InstrumentCommand outcome = base.Instrument.SendCommand(commandToSend, null);
             if (outcome.Result == InstrumentCommandResult.Complete)
             {
-                this.Instrument.Log.Debug("Autosampler type successfully changed to: " + option.ToString(), false, (Exception)null);
+                this.Instrument.Log.Debug("Autosampler type successfully changed to: " + option.ToString(), false, null);
                 return true;
             }
-            this.Instrument.Log.Debug("Failed to set AutoSampler Option on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + option.ToString(), true, (Exception)null);
+            this.Instrument.Log.Debug("Failed to set AutoSampler Option on instrument.  Result = " + outcome.Result.ToString() + " Value attempted to send: " + option.ToString(), true, null);
             return false;
         }
 
