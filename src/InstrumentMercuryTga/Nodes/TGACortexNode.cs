@@ -385,22 +385,22 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     response = Instrument.SendCommand(new TGACmdGetHeatExchangerEnableCommand());
                     if (response.Result == InstrumentCommandResult.Success)
                     {
-                        TGACmdGetHeatExchangerEnableCommandResponse exoResponse = response.Response as TGACmdGetHeatExchangerEnableCommandResponse;
-                        if (exoResponse != null &&
-                            HeatExchangerOn != exoResponse.IsEnabled)
+                        TGACmdGetHeatExchangerEnableCommandResponse heatExchangerResponse = response.Response as TGACmdGetHeatExchangerEnableCommandResponse;
+                        if (heatExchangerResponse != null &&
+                            HeatExchangerOn != heatExchangerResponse.IsEnabled)
                         {
-                            _heatExchangerOn = exoResponse.IsEnabled;
+                            _heatExchangerOn = heatExchangerResponse.IsEnabled;
                             RaisePropertyChanged("HeatExchangerOn");
                         }
                     }
                     response = Instrument.SendCommand(new TGAGDMGetInstrumentType());
                     if (response.Result == InstrumentCommandResult.Success)
                     {
-                        TGAGDMGetInstrumentTypeResponse exoResponse = response.Response as TGAGDMGetInstrumentTypeResponse;
-                        if (exoResponse != null &&
-                            _gdmInstrumentType != exoResponse.InstrumentType)
+                        TGAGDMGetInstrumentTypeResponse gdmTypeResponse = response.Response as TGAGDMGetInstrumentTypeResponse;
+                        if (gdmTypeResponse != null &&
+                            _gdmInstrumentType != gdmTypeResponse.InstrumentType)
                         {
-                            _gdmInstrumentType = exoResponse.InstrumentType;
+                            _gdmInstrumentType = gdmTypeResponse.InstrumentType;
                             RaisePropertyChanged("GdmInstrumentType");
                         }
                     }
@@ -424,11 +424,11 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 // do not make assumptions by using the else here
                 if (response.Result == InstrumentCommandResult.Success)
                 {
-                    TGACmdIsHiResEnabledCommandResponse exoResponse = response.Response as TGACmdIsHiResEnabledCommandResponse;
-                    if (exoResponse != null &&
-                        IsHiResEnabled != exoResponse.IsEnabled)
+                    TGACmdIsHiResEnabledCommandResponse enabledResponse = response.Response as TGACmdIsHiResEnabledCommandResponse;
+                    if (enabledResponse != null &&
+                        IsHiResEnabled != enabledResponse.IsEnabled)
                     {
-                        IsHiResEnabled = exoResponse.IsEnabled;
+                        IsHiResEnabled = enabledResponse.IsEnabled;
                     }
                 }
                 return response;
@@ -481,10 +481,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                         InstrumentCommand response = Instrument.SendCommand(new TGACmdGetHeatExchangerEnableCommand());
                         if (response.Result == InstrumentCommandResult.Success)
                         {
-                            TGACmdGetHeatExchangerEnableCommandResponse exoResponse = response.Response as TGACmdGetHeatExchangerEnableCommandResponse;
-                            if (_heatExchangerOn != exoResponse.IsEnabled)
+                            TGACmdGetHeatExchangerEnableCommandResponse heatExchangerResponse = response.Response as TGACmdGetHeatExchangerEnableCommandResponse;
+                            if (_heatExchangerOn != heatExchangerResponse.IsEnabled)
                             {
-                                _heatExchangerOn = exoResponse.IsEnabled;
+                                _heatExchangerOn = heatExchangerResponse.IsEnabled;
                                 RaisePropertyChanged("HeatExchangerOn");
                             }
                         }
@@ -512,11 +512,11 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             InstrumentCommand response = Instrument.SendCommand(new TGACmdIsHiResEnabledCommand());
             if (response.Result == InstrumentCommandResult.Success)
             {
-                TGACmdIsHiResEnabledCommandResponse exoResponse = response.Response as TGACmdIsHiResEnabledCommandResponse;
-                if (exoResponse != null &&
-                    IsHiResEnabled != exoResponse.IsEnabled)
+                TGACmdIsHiResEnabledCommandResponse enabledResponse = response.Response as TGACmdIsHiResEnabledCommandResponse;
+                if (enabledResponse != null &&
+                    IsHiResEnabled != enabledResponse.IsEnabled)
                 {
-                    IsHiResEnabled = exoResponse.IsEnabled;
+                    IsHiResEnabled = enabledResponse.IsEnabled;
                 }
             }
             return response;
