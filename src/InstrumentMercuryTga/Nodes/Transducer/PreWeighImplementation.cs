@@ -9,6 +9,7 @@ using CalroVex.InstrumentMercuryTypesTga.Statuses;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer;
+using CalroVex.InstrumentMercuryTypesTga.Constants.Nodes;
 using CalroVex.InstrumentMercury;
 
 namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
@@ -48,7 +49,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             _instrument.Log.Debug("Successfully Sent PreWeigh Pan Selection to instrument: " + sb);
 
             // Sucessfully set pans. Now send start command
-            result = _instrument.SendCommand(new MercuryGenericAction(50401307, "GenericAction"));
+            result = _instrument.SendCommand(new MercuryGenericAction(DeviceActionKey.PreweighStart, "GenericAction"));
             if (result.Result != InstrumentCommandResult.Success)
             {
                 _instrument.Log.Debug("Start Pre Weigh Command Failed: result = " + result.Result.ToString());
@@ -60,7 +61,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
 
         public bool StopPreWeigh()
         {
-            InstrumentCommand result = _instrument.SendCommand(new MercuryGenericAction(50401308, "GenericAction"));
+            InstrumentCommand result = _instrument.SendCommand(new MercuryGenericAction(DeviceActionKey.PreweighCancel, "GenericAction"));
             if (result.Result != InstrumentCommandResult.Success)
             {
                 _instrument.Log.Debug("Stop Pre Weigh Command Failed: result = " + result.Result.ToString());

@@ -177,8 +177,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
         public override void StatusReceived(IMercuryStatus status)
         {
             base.StatusReceived(status);
-            uint id = status.Id;
-            switch (id)
+            switch (status.Id)
             {
                 case 50466823:
                     if (!(status is TGATransducerTareStatus tareStatus))
@@ -409,7 +408,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             if (Instrument.Cortex.InstrumentIsBusy)
             {
                 canTare = false;
-                sb.Append("Cortex is busy: " + ((TGACortexNode)Instrument.Cortex).ProgressMode);
+                sb.Append("Cortex is busy: " + Instrument.Cortex.ProgressMode);
             }
 
             if (!canTare)
@@ -436,8 +435,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
         /// <returns></returns>
         public override bool StopWeightCal()
         {
-            var ret = WeightCal.StopWeightCal();
-            return ret;
+            return WeightCal.StopWeightCal();
         }
 
         public override bool ApplyTrayConfiguration(Action<bool> onCompletion = null)
@@ -540,7 +538,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             if (Instrument.Cortex.InstrumentIsBusy)
             {
                 canTare = false;
-                sb.Append("Cortex is busy: " + ((TGACortexNode)Instrument.Cortex).ProgressMode);
+                sb.Append("Cortex is busy: " + Instrument.Cortex.ProgressMode);
             }
 
             if (!canTare)
