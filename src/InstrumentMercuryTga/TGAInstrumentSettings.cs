@@ -65,14 +65,14 @@ namespace CalroVex.InstrumentMercuryTga
       PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+      propertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
 
     public override object Clone()
     {
       var tgaInstrumentSettings = new TGAInstrumentSettings();
-      CheckParameter.ForMismatchedType(tgaInstrumentSettings, (object) this);
-      tgaInstrumentSettings.CopyFrom((object) this);
+      CheckParameter.ForMismatchedType(tgaInstrumentSettings, this);
+      tgaInstrumentSettings.CopyFrom(this);
       return tgaInstrumentSettings;
     }
   }
