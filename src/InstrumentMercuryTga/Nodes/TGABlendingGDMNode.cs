@@ -27,10 +27,10 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
 				if ((realtimeSignals == null) || (realtimeSignals.SignalList.Count <= 141)) return;
 
 				//We get back the actual percentages
-				var newChanelA = realtimeSignals.SignalList[140];
-				var newChanelB = realtimeSignals.SignalList[141];
-				if (_currentChannelAPercent != newChanelA) CurrentChannelAPercent = newChanelA;
-				if (_currentChannelBPercent != newChanelB) CurrentChannelBPercent = newChanelB;
+				var newChannelA = realtimeSignals.SignalList[140];
+				var newChannelB = realtimeSignals.SignalList[141];
+				if (_currentChannelAPercent != newChannelA) CurrentChannelAPercent = newChannelA;
+				if (_currentChannelBPercent != newChannelB) CurrentChannelBPercent = newChannelB;
 				}
 			});
 		}
