@@ -18,7 +18,7 @@ using CalroVex.Simulation;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Job 1 (load and connect) and job 9 (furnace type and limits).</summary>
+    /// <summary>Loading and connecting the driver, and the furnace type and limits.</summary>
     public class ConnectTests
     {
         [Fact]

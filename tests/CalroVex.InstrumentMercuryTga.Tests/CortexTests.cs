@@ -11,7 +11,7 @@ using CalroVex.Simulation;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Jobs 3 and 4 (procedures on the instrument), 5 (Cortex options), 6 (calibration commands), 14 (blending GDM), 2 (can run).</summary>
+    /// <summary>Procedures on the instrument, the Cortex options, calibration commands, the blending GDM and whether the instrument can run.</summary>
     public class CortexTests
     {
         private readonly SimulatedTga _tga = new SimulatedTga();

@@ -5,7 +5,7 @@ using CalroVex.InstrumentSupport.TrayAndPans;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Job 2: describing the instrument to the host, before any connection.</summary>
+    /// <summary>Describing the instrument to the host, before any connection.</summary>
     public class DescribeInstrumentTests
     {
         private readonly TGAInstrument _instrument = new TGAInstrument();

@@ -13,7 +13,7 @@ using CalroVex.Simulation;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Jobs 7 (autosampler and PCU options) and 8 (moving pans and the furnace).</summary>
+    /// <summary>Autosampler and PCU options, moving pans and the furnace.</summary>
     public class PcuTests
     {
         private readonly SimulatedTga _tga = new SimulatedTga { PanPunchAvailable = true, PunchSensorForce = 12.5f, PunchSensorVoltage = 3.3f };

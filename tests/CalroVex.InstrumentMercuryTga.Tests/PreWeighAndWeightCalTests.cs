@@ -10,7 +10,7 @@ using CalroVex.Simulation;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Jobs 12 (pre-weigh) and 13 (weight calibration).</summary>
+    /// <summary>Pre-weigh and weight calibration.</summary>
     public class PreWeighAndWeightCalTests
     {
         private readonly SimulatedTga _tga = new SimulatedTga();

@@ -7,7 +7,7 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Job 3: building each procedure type.</summary>
+    /// <summary>Building each procedure type.</summary>
     public class ProcedureTests
     {
         private readonly TGAInstrument _instrument = new TGAInstrument();

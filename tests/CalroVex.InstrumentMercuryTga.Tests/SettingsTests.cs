@@ -3,7 +3,7 @@ using System.IO;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Job 15: the driver's settings.</summary>
+    /// <summary>The driver's settings.</summary>
     public class SettingsTests
     {
         [Fact]

@@ -13,7 +13,7 @@ using CalroVex.Simulation;
 
 namespace CalroVex.InstrumentMercuryTga.Tests
 {
-    /// <summary>Jobs 10 (tare and balance state) and 11 (furnace lifespan).</summary>
+    /// <summary>Tare and balance state, and the furnace lifespan.</summary>
     public class TareTests
     {
         private readonly SimulatedTga _tga = new SimulatedTga { FurnaceHours = 80 };
