@@ -447,7 +447,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
                 var tray = new List<uint>();
                 var sb = new System.Text.StringBuilder();
                 sb.Append("Pan Selections: ");
-                foreach (var selected in TareItems.Where(cq => cq.SelectForTare))
+                foreach (var selected in TareItems.Where(tareItem => tareItem.SelectForTare))
                 {
                     tray.Add(selected.TrayLocation);
                     sb.Append(selected.TrayLocation + ",");
